@@ -1,0 +1,6 @@
+namespace BackOfficeClass
+{
+    public class CCategory
+    {
+    }
+}
