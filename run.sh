@@ -17,6 +17,7 @@ if [ -n "$missing" ]; then
 fi
 
 dotnet build src/BackOfficeClass -o src/BackOffice/bin
+cp stubs/SignIn.aspx src/BackOffice/
 rm -rf "$run"
 mkdir -p "$run"
 trap 'kill $(jobs -p) 2>/dev/null; wait' EXIT
