@@ -119,18 +119,15 @@ public partial class RewardManagementSetBranch : System.Web.UI.Page
     }
     private void IntProductBranch()
     {
-        DataTable dt = new DataTable();
-        
-        dt = ShopData();
+        DataTable dt = ShopData();
         GvBranch.DataSource = dt;
         GvBranch.DataBind();
     }
     private void IntProductLevel()
     {
-        DataTable dt = new DataTable();
         string query = "select * from productlevel where IsShop = 1 and MasterShop = 0 and  Deleted =0 order by ProductLevelName";
 
-        dt = objDB.List(query, objConn);
+        DataTable dt = objDB.List(query, objConn);
         dt = FilterProductLevel(dt);
 
         GvProductleve.DataSource = dt;
@@ -178,8 +175,7 @@ public partial class RewardManagementSetBranch : System.Web.UI.Page
     }
     protected void bntOk_Click(object sender, EventArgs e)
     {
-        ArrayList arrCheckedProduct = new ArrayList();
-        arrCheckedProduct = checkedProduct();
+        ArrayList arrCheckedProduct = checkedProduct();
 
         string query = "";
         int lang = Convert.ToInt32(Session["LangID"]);
